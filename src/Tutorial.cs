@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Tutorial : MonoBehaviour {
+    // Set whenever a tool is pressed or released.
+    public static bool runonce;
+}
