@@ -21,8 +21,7 @@ void Rub(string tool, string target) {
 // Drags a tool onto a target, lets go and waits; says what is left of the target and where the tool is.
 void Use(string tool, string target, float wait, string child = null) {
     GameObject drag = GameObject.Find(tool), spot = GameObject.Find(target);
-    Scenes.Drag(drag, spot, 0.05f);
-    drag.SendMessage("OnMouseUp");
+    Scenes.Drop(drag, spot);
     if (tool == "plucker") {
         Console.WriteLine($"plucker on {target}: phone shown {GameObject.Find("Phone") != null}, input locked {DragObject.stopmoving}; shaking");
         Scenes.Shake();

@@ -163,6 +163,12 @@ public static class Scenes {
         }
     }
 
+    // Drops the tool on the target: a few frames over it, then the mouse is let go.
+    public static void Drop(GameObject tool, GameObject target) {
+        Drag(tool, target, 0.05f);
+        tool.SendMessage("OnMouseUp");
+    }
+
     // A sudden upward jolt of the device, read in FixedUpdate.
     public static void Shake() {
         Input.acceleration = new Vector3(0, 1, 0);

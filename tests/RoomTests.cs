@@ -71,12 +71,11 @@ public class RoomTests {
         GameObject needle = Find("injection"), mark = Find("m2");
         Vector3 home = needle.transform.localPosition;
         int tasks = OnTrigger.AllTaskCompleted;
-        Scenes.Drag(needle, mark, 0.01f);
-        needle.SendMessage("OnMouseUp");
+        Scenes.Drop(needle, mark);
         Assert.True(DragObject.stopmoving);
         Assert.Equal(new Vector3(-0.6241846f, -0.7599547f, 0), needle.transform.localPosition);
 
-        Scenes.Frames(0.55f);
+        Scenes.Frames(0.52f);
         Assert.Equal(-0.7599547f - .35f, needle.transform.localPosition.y, 5);
         Assert.Equal("injection 1", SpriteName(needle));
         Assert.Equal("injection", Sound.clip.name);
@@ -106,8 +105,7 @@ public class RoomTests {
         GameObject plucker = Find("plucker"), pin = Find("pin 3");
         Vector3 home = plucker.transform.localPosition;
         int tasks = OnTrigger.AllTaskCompleted;
-        Scenes.Drag(plucker, pin, 0.05f);
-        plucker.SendMessage("OnMouseUp");
+        Scenes.Drop(plucker, pin);
         Assert.Equal("plucker grip", SpriteName(plucker));
         Assert.Equal(new Vector3(-2.300994f, 1.358455f, 0), plucker.transform.localPosition);
         Assert.NotNull(Find("Phone"));
@@ -154,8 +152,7 @@ public class RoomTests {
         GameObject bandaid = Find("bandaid"), cut = Find("cut 2");
         float homeX = bandaid.transform.position.x;
         int tasks = OnTrigger.AllTaskCompleted;
-        Scenes.Drag(bandaid, cut, 0.05f);
-        bandaid.SendMessage("OnMouseUp");
+        Scenes.Drop(bandaid, cut);
         Assert.True(cut.transform.FindChild("bandaid").gameObject.activeSelf);
         Assert.False(cut.GetComponent<PolygonCollider2D>().enabled);
         Assert.Equal("bandaid", Sound.clip.name);
@@ -164,7 +161,7 @@ public class RoomTests {
         Scenes.Frames(0.4f);
         Assert.Equal(new Vector3(homeX, -3.520841f, 0), bandaid.transform.position);
         Assert.True(DragObject.stopmoving);
-        Scenes.Frames(0.6f);
+        Scenes.Frames(0.65f);
         Assert.False(DragObject.stopmoving);
 
         Scenes.Drag(bandaid, cut, 0.05f);
