@@ -71,8 +71,10 @@ public class OnTrigger : MonoBehaviour {
                 }
                 GameObject.Find("SoundManager").GetComponent<Soundmanager>().PlayCreamSound();
 
-                // The task is counted on contact, not after the fade finishes.
+                // The task is counted on contact, not after the fade finishes; disabling the
+                // collider stops the same spot from counting again.
                 AllTaskCompleted += 1;
+                other.enabled = false;
                 desobj = true;
                 // Shared with the injection path, so a new cream overwrites the mark waiting to
                 // fade.
@@ -95,6 +97,7 @@ public class OnTrigger : MonoBehaviour {
                 obj = other.gameObject;
 
                 AllTaskCompleted += 1;
+                other.enabled = false;
                 GameObject.Find("SoundManager").GetComponent<Soundmanager>().PlayCreamSound();
             }
         }else if (name == "bandaid") {

@@ -139,6 +139,8 @@ public class RoomTests {
         Assert.Equal(tasks + 1, OnTrigger.AllTaskCompleted);
         Assert.InRange(Alpha(spot), 0.55f, 0.7f);
         Assert.Equal(Alpha(spot), Alpha(cover));
+        // Touching the spot again while it fades counts nothing more.
+        Scenes.Drag(Find(tube), spot, 0.05f);
 
         Find(tube).SendMessage("OnMouseUp");
         Scenes.Frames(2);
