@@ -54,8 +54,8 @@ public class DragObject : MonoBehaviour {
             // The time is scaled by 5 and halved, so the lerp finishes 0.4 s after release; Lerp
             // clamps past 1, which lets the exact-equality check below succeed.
             float timeCovered = (Time.time - startTime) * 5;
-            float Joruneylenght = timeCovered / 2.0f;
-            transform.position = Vector3.Lerp(new Vector3(ThisPos.x,-5.9f,0.0f), new Vector3(ThisPos.x,-3.520841f,0.0f), Joruneylenght);
+            float journeyFraction = timeCovered / 2.0f;
+            transform.position = Vector3.Lerp(new Vector3(ThisPos.x,-5.9f,0.0f), new Vector3(ThisPos.x,-3.520841f,0.0f), journeyFraction);
 
             if (transform.position == new Vector3(ThisPos.x ,-3.520841f ,0.0f)) {
                 release = false;
