@@ -18,8 +18,8 @@ public class ObjectScaleAnimation : MonoBehaviour {
     /// remaining, shrinking toward one unit less in x and z as time runs down.
     /// </summary>
     public void LerpScale(float time) {
-        Vector3 endsclae = transform.localScale;
-        Vector3 startscale = endsclae - new Vector3(1,0,1);
+        Vector3 endScale = transform.localScale;
+        Vector3 startScale = endScale - new Vector3(1,0,1);
 
         float overTime = time;
 
@@ -27,7 +27,7 @@ public class ObjectScaleAnimation : MonoBehaviour {
 
             time -= Time.deltaTime;
 
-            transform.localScale = Vector3.Lerp(startscale, endsclae, (time / overTime));
+            transform.localScale = Vector3.Lerp(startScale, endScale, (time / overTime));
             break;
         }
     }
